@@ -45,6 +45,7 @@ public class Imprimir
         //ASEGURANDO Y VERIFICANDO QUE EXISTAN LAS CARPETAS QUE USARE
         System.IO.Directory.CreateDirectory(impresos); 
         System.IO.Directory.CreateDirectory(errores); 
+        System.IO.Directory.CreateDirectory(carpeta);
 
         //INICIANDO EL PROGRAMA
         System.Console.WriteLine("Revisando documentos...");
