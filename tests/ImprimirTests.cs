@@ -28,7 +28,7 @@ public class ImprimirTests : IDisposable
         program.Kill();
         Assert.Contains("DRAVIREL S.A.", await output);
         Assert.Empty(Directory.GetFiles(Inbox));
-        Assert.True(File.Exists(@"C:\xampp\htdocs\printer\impreso/b c.pdf"));
+        Assert.Equal(new[] { "a.pdf", "b c.pdf" }, Directory.GetFiles(@"C:\xampp\htdocs\printer\impreso").Select(Path.GetFileName).Order());
         Assert.Equal(new[] { "EPSON L3210 Series (Copiar 1): a.pdf", "EPSON L3210 Series (Copiar 1): b c.pdf" },
             File.ReadAllLines("printed.log").Order());
     }
