@@ -62,6 +62,7 @@ public class ImprimirTests : IDisposable
         var imprimir = new Imprimir();
         imprimir.empezar();
         imprimir.Cerrar();
+        Directory.CreateDirectory(Inbox);
         Thread.Sleep(7000);
         Drop("a.pdf");
         Thread.Sleep(7000);
