@@ -6,11 +6,15 @@ public class ImprimirTests : IDisposable
 {
     const string Inbox = @"C:\xampp\htdocs\printer\por_imprimir";
     readonly string previous = Directory.GetCurrentDirectory();
+    readonly string folder = Directory.CreateTempSubdirectory().FullName;
 
-    public ImprimirTests() =>
-        Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+    public ImprimirTests() => Directory.SetCurrentDirectory(folder);
 
-    public void Dispose() => Directory.SetCurrentDirectory(previous);
+    public void Dispose()
+    {
+        Directory.SetCurrentDirectory(previous);
+        Directory.Delete(folder, true);
+    }
 
     static void Drop(string name) => File.WriteAllText(Path.Combine(Inbox, name), "%PDF-1.4");
 
