@@ -70,8 +70,8 @@ public class Imprimir
                 try
                 {
                     System.Console.WriteLine(archivo.Name);
-                    // Only an exception sends the file to the error folder. The tool's exit code
-                    // is not checked.
+                    // An exception, or a nonzero exit code of the tool, sends the file to the error
+                    // folder.
                     SendToPrinter(myFilePath);
                     //COPIA
                 
@@ -81,11 +81,15 @@ public class Imprimir
                 {
                     System.Console.WriteLine("Error: " + ex.Message.ToString());
                     
-                    System.IO.File.Copy(myFilePath,myFilePathBk,true);
+                    // A file that can't be copied, e.g. still locked by its writer, stays for the
+                    // next pass.
+                    try { System.IO.File.Copy(myFilePath,myFilePathBk,true); }
+                    catch (System.Exception exBk) { System.Console.WriteLine("Error: " + exBk.Message); continue; }
                 }
                               
                 //ELIMINADO
-	            System.IO.File.Delete(myFilePath);
+	            try { System.IO.File.Delete(myFilePath); }
+	            catch (System.Exception ex) { System.Console.WriteLine("Error: " + ex.Message); }
             }
         }
         else
@@ -114,6 +118,7 @@ public class Imprimir
             // Process.Start can return null, hence the null check. Waiting keeps the printing of
             // files one after another.
             proceso?.WaitForExit();
+            if (proceso != null && proceso.ExitCode != 0) throw new System.Exception("PDFtoPrinter exit code " + proceso.ExitCode);
         }
             
     }

@@ -46,6 +46,10 @@ public class ImprimirTests : IDisposable
         new Imprimir().EjecutarImpresion();
         Assert.True(File.Exists(@"C:\xampp\htdocs\printer\error/a.pdf"));
         Assert.Equal(new[] { Path.Combine(Inbox, "note.txt") }, Directory.GetFiles(Inbox));
+        Drop("b.pdf");
+        using (new FileStream(Path.Combine(Inbox, "b.pdf"), FileMode.Open, FileAccess.Write, FileShare.None))
+            new Imprimir().EjecutarImpresion();
+        Assert.True(File.Exists(Path.Combine(Inbox, "b.pdf")));
     }
 
     [Fact]
