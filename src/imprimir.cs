@@ -51,7 +51,7 @@ public class Imprimir
         System.Console.WriteLine("Revisando documentos...");
         
         //REVISANDO NOMBRES DE LOS ARCHIVOS DENTRO DE LA CARPETA
-        System.IO.DirectoryInfo directorio = new System.IO.DirectoryInfo(@carpeta);
+        System.IO.DirectoryInfo directorio = new System.IO.DirectoryInfo(carpeta);
         // The file list is taken once per pass. PDFs that arrive during printing are picked up on
         // the next pass.
         System.IO.FileInfo[] archivos = directorio.GetFiles("*.pdf");
@@ -79,7 +79,7 @@ public class Imprimir
                 }
                 catch (System.Exception ex)
                 {
-                    System.Console.WriteLine("Error: " + ex.Message.ToString());
+                    System.Console.WriteLine("Error: " + ex.Message);
                     
                     // A file that can't be copied, e.g. still locked by its writer, stays for the
                     // next pass.
@@ -104,7 +104,7 @@ public class Imprimir
         string   namePrinter = "EPSON L3210 Series (Copiar 1)";
 
         //RUTA COMPLETA
-        string command = @"" + "C:\\pr\\PDFtoPrinter.exe \"" + NameFile + "\" \"" + namePrinter + "\"";
+        string command = "C:\\pr\\PDFtoPrinter.exe \"" + NameFile + "\" \"" + namePrinter + "\"";
         // This string is only logged. The process below is started with separate arguments.
         System.Console.WriteLine(command);
 
