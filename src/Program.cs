@@ -1,6 +1,3 @@
-using System;
-using renmeMex;
-
 namespace renmeMex;
 
 static class Program
